@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.Data.Entity;
+using System.Web;
+using AutoSearch.Classes;
+
+namespace AutoSearch.Models
+{
+    public class Mark
+    {
+        public Mark()
+        {
+            // Starts with an empty set, so models can be added to a new Mark without a null check.
+            this.Models = new HashSet<Model>();
+        }
+
+        public Int32 id { get; set; }
+        public String name { get; set; }
+
+        public virtual ICollection<Model> Models { get; set; }
+    }
+
+    public class Model
+    {
+        public Model()
+        {
+            this.Offers = new HashSet<Offer>();
+        }
+
+        public Int32 id { get; set; }
+        public String name { get; set; }
+        /// <summary>
+        /// Foreign key to Mark, matched to the Mark navigation property by naming convention.
+        /// </summary>
+        public Int32 markId { get; set; }
+
+        public virtual Mark Mark { get; set; }
+        public virtual ICollection<Offer> Offers { get; set; }
+    }
+}

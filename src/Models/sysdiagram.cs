@@ -1,0 +1,16 @@
+namespace AutoSearch.Models
+{
+    using System;
+    
+    /// <summary>
+    /// version is nullable, so the column may hold no value.
+    /// </summary>
+    public class sysdiagram
+    {
+        public string name { get; set; }
+        public int principal_id { get; set; }
+        public int diagram_id { get; set; }
+        public Nullable<int> version { get; set; }
+        public byte[] definition { get; set; }
+    }
+}
