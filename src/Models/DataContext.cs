@@ -38,4 +38,29 @@ namespace AutoSearch.Models
         public virtual Mark Mark { get; set; }
         public virtual ICollection<Offer> Offers { get; set; }
     }
+
+    public class AutoEntities : DbContext
+    {
+        static AutoEntities()
+        {
+            // The schema comes from App_Data/schema.sql, so EF neither creates nor checks it.
+            Database.SetInitializer<AutoEntities>(null);
+        }
+
+        public AutoEntities()
+            : base("name=AutoEntities")
+        {
+        }
+
+        protected override void OnModelCreating(DbModelBuilder modelBuilder)
+        {
+            modelBuilder.Entity<OfferPhoto>().HasKey(a => new { a.offerId, a.photo });
+        }
+
+        public virtual DbSet<Mark> Marks { get; set; }
+        public virtual DbSet<Model> Models { get; set; }
+        public virtual DbSet<Offer> Offers { get; set; }
+        public virtual DbSet<Carcass> Carcasses { get; set; }
+        public virtual DbSet<TransmissionType> TransmissionTypes { get; set; }
+    }
 }

@@ -1,0 +1,47 @@
+-- Schema of AutoEntities. Every text column is utf8mb4, which MySql.Data reads.
+CREATE TABLE Marks (
+  id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(128) NOT NULL
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE Models (
+  id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(128) NOT NULL,
+  markId INT NOT NULL,
+  FOREIGN KEY (markId) REFERENCES Marks (id)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE Carcasses (
+  id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(128) NOT NULL
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE TransmissionTypes (
+  id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(128) NOT NULL
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE Offers (
+  id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  modelId INT NOT NULL,
+  carcassId INT NOT NULL,
+  transmissionTypeId INT NOT NULL,
+  productionYear INT NOT NULL,
+  color VARCHAR(128) NOT NULL,
+  mileage INT NOT NULL,
+  cost DECIMAL(18, 2) NOT NULL,
+  text VARCHAR(4000) NOT NULL,
+  contacts VARCHAR(256) NOT NULL,
+  markId INT NOT NULL,
+  FOREIGN KEY (modelId) REFERENCES Models (id),
+  FOREIGN KEY (carcassId) REFERENCES Carcasses (id),
+  FOREIGN KEY (transmissionTypeId) REFERENCES TransmissionTypes (id),
+  FOREIGN KEY (markId) REFERENCES Marks (id)
+) DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE OfferPhotoes (
+  offerId INT NOT NULL,
+  photo VARCHAR(512) NOT NULL,
+  PRIMARY KEY (offerId, photo),
+  FOREIGN KEY (offerId) REFERENCES Offers (id)
+) DEFAULT CHARSET=utf8mb4;

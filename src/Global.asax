@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="AutoSearch.MvcApplication" Language="C#" %>
