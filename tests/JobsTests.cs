@@ -122,6 +122,10 @@ public class JobsTests
         long offer = Sql("SELECT id FROM Offers WHERE contacts = @p0", contacts);
         Assert.Equal(2, Sql("SELECT COUNT(*) FROM OfferPhotoes WHERE offerId = @p0 AND photo IN ('http://photo/a.jpg', 'http://photo/b.jpg')", offer));
         Assert.Equal(2, Sql("SELECT COUNT(*) FROM OfferPhotoes WHERE offerId = @p0", offer));
+
+        contacts = Unique("Пётр ");
+        Assert.Equal(HttpStatusCode.Redirect, (await Post("Offer/Add", await OfferForm(SeedOne(), "Белый", contacts))).StatusCode);
+        Assert.Equal(0, Sql("SELECT COUNT(*) FROM OfferPhotoes WHERE offerId = (SELECT id FROM Offers WHERE contacts = @p0)", contacts));
     }
 
     [Fact]

@@ -98,8 +98,8 @@ namespace AutoSearch.Controllers
                     offer.contacts = model.contacts;
 
                     // Blank entries and repeated paths are dropped, so each non-empty photo path
-                    // is stored once.
-                    var photoes = model.photoes.Where(a => !String.IsNullOrEmpty(a)).Distinct();
+                    // is stored once; a post with no photo fields stores none.
+                    var photoes = (model.photoes ?? new string[0]).Where(a => !String.IsNullOrEmpty(a)).Distinct();
 
                     // The offer is added before its photos, so a single SaveChanges inserts the
                     // offer and its photo rows together and links each photo to the offer.
