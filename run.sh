@@ -36,9 +36,8 @@ pids+=($!)
 for i in $(seq 120); do curl -sf -o /dev/null http://127.0.0.1:8080/ && break; sleep 1; done
 
 if [ "$1" = test ]; then
-  status=0
-  dotnet test tests -nologo || status=$?
-  exit $status
+  dotnet test tests -nologo
+  exit
 fi
 echo "AutoSearch is serving at http://127.0.0.1:8080/ (Ctrl+C stops it)"
 wait
