@@ -34,13 +34,13 @@ namespace AutoSearch.Controllers
             {
                 // ToList runs the query first so that id.ToString() is applied in memory; LINQ to
                 // Entities cannot translate ToString into SQL.
-                List<SelectListItem> marks = db.Marks.Select(a => new w<int, string> { id = a.id, name = a.name }).ToList()
+                List<SelectListItem> marks = db.Marks.Select(a => new IdNamePair<int, string> { id = a.id, name = a.name }).ToList()
                     .Select(a => new SelectListItem() { Value = a.id.ToString(), Text = a.name }).ToList();
 
-                List<SelectListItem> carcasses = db.Carcasses.Select(a => new w<int, string> { id = a.id, name = a.name }).ToList()
+                List<SelectListItem> carcasses = db.Carcasses.Select(a => new IdNamePair<int, string> { id = a.id, name = a.name }).ToList()
                     .Select(a => new SelectListItem() { Value = a.id.ToString(), Text = a.name }).ToList();
 
-                List<SelectListItem> transmissionTypes = db.TransmissionTypes.Select(a => new w<int, string> { id = a.id, name = a.name }).ToList()
+                List<SelectListItem> transmissionTypes = db.TransmissionTypes.Select(a => new IdNamePair<int, string> { id = a.id, name = a.name }).ToList()
                     .Select(a => new SelectListItem() { Value = a.id.ToString(), Text = a.name }).ToList();
 
                 ViewData["marks"] = marks;
@@ -59,18 +59,18 @@ namespace AutoSearch.Controllers
             {
                 using(AutoEntities db = new AutoEntities())
                 {
-                    List<SelectListItem> marks = db.Marks.Select(a => new w<int, string> { id = a.id, name = a.name }).ToList()
+                    List<SelectListItem> marks = db.Marks.Select(a => new IdNamePair<int, string> { id = a.id, name = a.name }).ToList()
                         .Select(a => new SelectListItem() { Value = a.id.ToString(), Text = a.name, Selected = a.id == model.markId }).ToList();
 
                     // Only models of the posted make are reloaded, so the dependent dropdown keeps
                     // the user's choice after a failed validation.
-                    List<SelectListItem> models = db.Models.Where(a => a.markId == model.markId).Select(a => new w<int, string> { id = a.id, name = a.name }).ToList()
+                    List<SelectListItem> models = db.Models.Where(a => a.markId == model.markId).Select(a => new IdNamePair<int, string> { id = a.id, name = a.name }).ToList()
                         .Select(a => new SelectListItem() { Value = a.id.ToString(), Text = a.name, Selected = a.id == model.modelId }).ToList();
 
-                    List<SelectListItem> carcasses = db.Carcasses.Select(a => new w<int, string> { id = a.id, name = a.name }).ToList()
+                    List<SelectListItem> carcasses = db.Carcasses.Select(a => new IdNamePair<int, string> { id = a.id, name = a.name }).ToList()
                         .Select(a => new SelectListItem() { Value = a.id.ToString(), Text = a.name }).ToList();
 
-                    List<SelectListItem> transmissionTypes = db.TransmissionTypes.Select(a => new w<int, string> { id = a.id, name = a.name }).ToList()
+                    List<SelectListItem> transmissionTypes = db.TransmissionTypes.Select(a => new IdNamePair<int, string> { id = a.id, name = a.name }).ToList()
                         .Select(a => new SelectListItem() { Value = a.id.ToString(), Text = a.name }).ToList();
 
                     ViewData["carcasses"] = carcasses;
@@ -123,7 +123,7 @@ namespace AutoSearch.Controllers
             using(AutoEntities db = new AutoEntities())
             {
                 // An unknown or model-less markId yields an empty list.
-                List<SelectListItem> models = db.Models.Where(a => a.markId == markId).Select(a => new w<int, string> { id = a.id, name = a.name }).ToList()
+                List<SelectListItem> models = db.Models.Where(a => a.markId == markId).Select(a => new IdNamePair<int, string> { id = a.id, name = a.name }).ToList()
                     .Select(a => new SelectListItem() { Value = a.id.ToString(), Text = a.name }).ToList();
 
                 return View(models);
