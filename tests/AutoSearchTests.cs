@@ -4,7 +4,7 @@ using MySqlConnector;
 using Xunit;
 
 // Talks HTTP to the program that run.sh started at http://127.0.0.1:8080/ and seeds or reads its database.
-public class JobsTests
+public class AutoSearchTests
 {
     static readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false })
     {
