@@ -24,14 +24,14 @@ namespace AutoSearch.Classes
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
-                    string[] f = line.Split(';');
-                    if (f.Length != 12)
+                    string[] fields = line.Split(';');
+                    if (fields.Length != 12)
                         continue;
 
                     int year;
                     decimal cost;
-                    CSVDataModel row = new CSVDataModel(f[1], f[2], f[3], int.TryParse(f[4], out year) ? year : (int?)null, f[5], f[6], f[7],
-                        decimal.TryParse(f[8], NumberStyles.Number, CultureInfo.InvariantCulture, out cost) ? cost : (decimal?)null, f[9], f[10], f[11]) { id = f[0] };
+                    CSVDataModel row = new CSVDataModel(fields[1], fields[2], fields[3], int.TryParse(fields[4], out year) ? year : (int?)null, fields[5], fields[6], fields[7],
+                        decimal.TryParse(fields[8], NumberStyles.Number, CultureInfo.InvariantCulture, out cost) ? cost : (decimal?)null, fields[9], fields[10], fields[11]) { id = fields[0] };
 
                     if (!Validator.TryValidateObject(row, new ValidationContext(row, null, null), null, true))
                         continue;
