@@ -79,7 +79,7 @@ namespace AutoSearch.Models
             // Splits on commas, trims each entry, then removes duplicates, so "a.jpg, b.jpg,a.jpg"
             // gives ["a.jpg","b.jpg"]. A null or empty string gives null rather than an empty
             // array.
-            this.photos = string.IsNullOrEmpty(photos) ? null : photos.Split(',').ToArray().Select(a=>a.Trim()).Distinct().ToArray();
+            this.photos = string.IsNullOrEmpty(photos) ? null : photos.Split(',').Select(a=>a.Trim()).Distinct().ToArray();
         }
     }
 }
